@@ -42,8 +42,8 @@ public class BFNotification : MonoBehaviour
         }
         else
         {
-            // Removes the first banner found, which is this one only when a single banner exists.
-            Destroy(FindObjectOfType<BFNotification>());
+            // Removes this banner only, so several banners each last their own time.
+            Destroy(this);
         }
         Rect rect = new Rect((Screen.width - notiW) / 2,
                              topOffset, notiW, notiH);

@@ -98,7 +98,8 @@ public class Boss3 : MonoBehaviour, ICanTakeDamage
 	void OnPlayerDie()
 	{
 		GoogleAnalyticManager.Instance.ReportEvent(EventCategory.LevelFailBOSS, "LevelFailBOSS 3");
-		StopCoroutine(Attack(0));
+		// Attack chains itself through new coroutines, so all of them are stopped.
+		StopAllCoroutines();
 		// Setting isAttack stops Update from restarting the attack loop while the win animation
 		// plays.
 		isAttack = true;

@@ -19,7 +19,10 @@ public class PanelFullAds : MonoBehaviour
 	// Use this for initialization
 	void Start ()
     {
-        
+        screenH = Screen.height;
+        screenW = Screen.width;
+        btSize = Mathf.Min(screenW, screenH) * 0.07f;
+        image = (Texture2D)Resources.Load("RenbeDor/Sprites/Topup/button_exit", typeof(Texture2D));
 	}
 	
 	// Update is called once per frame

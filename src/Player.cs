@@ -459,7 +459,7 @@ public class Player : MonoBehaviour
 	void ShowHurtEff()
 	{
 		anim.skeleton.SetColor (Color.red);
-		CancelInvoke ("ShowHurtEff");
+		CancelInvoke ("CloseHurtEff");
 		// The red tint is cleared after 0.2 s.
 		Invoke ("CloseHurtEff", 0.2f);
 	}

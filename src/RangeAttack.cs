@@ -36,8 +36,8 @@ public class RangeAttack : MonoBehaviour
         // Facing comes from the sign of localScale.x at spawn time, after fireDelay.
         int dir = transform.localScale.x > 0 ? 1 : -1;
         GameObject bullet = Instantiate(BuletPrefab, FirePoint.position, BuletPrefab.transform.rotation) as GameObject;
-        // Direction is written to the bullet's y scale, leaving x at 1.
-        bullet.transform.localScale = new Vector3(1, dir, 1);
+        // Facing is the bullet's x scale.
+        bullet.transform.localScale = new Vector3(dir, 1, 1);
         bullet.GetComponent<Rigidbody2D>().velocity = new Vector2(BulletSpeed * dir, 0);
 
     }
