@@ -202,7 +202,8 @@ public static class Level
         range.fireRate = 1;
 
         Make("Pillar", 64, 0.75f, null, "Wall", 0.5f, 1.5f, false, Static);
-        Make("Spikes", 80, 0.75f, null, "Trap", 0.5f, 1.5f, false);
+        Make("Spikes", 80.5f, 0.25f, null, "Trap", 9, 0.5f, false);
+        Make("Ledge", 83, 2.4f, null, "Through", 3, 0.2f, false, Static);
         var bossObject = Make("Boss3", 75, 1, null, "Boss", 2, 2, false, EnemyLayer);
         var boss = bossObject.AddComponent<Boss3>();
         boss.anim = bossObject.AddComponent<SkeletonAnimation>();

@@ -101,9 +101,19 @@ namespace UnityEngine
         public WWW(string url)
         {
             this.url = url;
-            download = url.StartsWith("http")
-                ? new HttpClient().GetByteArrayAsync(url)
-                : Task.Run(() => File.ReadAllBytes(url.StartsWith("file:") ? new Uri(url).LocalPath : url));
+            download = url.StartsWith("http") ? new HttpClient().GetByteArrayAsync(url) : ReadFile(url.StartsWith("file:") ? new Uri(url).LocalPath : url);
+        }
+
+        static Task<byte[]> ReadFile(string path)
+        {
+            try
+            {
+                return Task.FromResult(File.ReadAllBytes(path));
+            }
+            catch (Exception e)
+            {
+                return Task.FromException<byte[]>(e);
+            }
         }
 
         public bool isDone => download.IsCompleted;
