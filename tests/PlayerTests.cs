@@ -2,6 +2,7 @@ using PathologicalGames;
 using Spine.Unity;
 using UnityEngine;
 using Xunit;
+using Object = UnityEngine.Object;
 
 public class PlayerTests : LevelTest
 {
@@ -151,6 +152,33 @@ public class PlayerTests : LevelTest
         Run("press F", "wait 0.5");
         Assert.Equal(0, Attack.BulletNumber);
         Assert.Equal(1, pool.childCount);
+    }
+
+    [Theory]
+    [InlineData(false)]
+    [InlineData(true)]
+    public void A_punch_damages_the_first_target_in_reach_only_unless_multiDamage(bool multiDamage)
+    {
+        var boss = Find<Boss3>();
+        var second = Object.Instantiate(boss, new Vector3(71, 1), Quaternion.identity);
+        Attack.multiDamage = multiDamage;
+        Place(73);
+        Run("press G", "wait 0.2");
+        Assert.Equal(80, boss.HP);
+        Assert.Equal(multiDamage ? 80 : 100, second.HP);
+    }
+
+    [Fact]
+    public void A_bullet_that_hits_nothing_flies_the_way_the_player_faces_and_goes_back_after_its_life_time()
+    {
+        Run("press A", "press F", "wait 0.2");
+        var bullet = PoolManager.Pools["Item"].transform.GetChild(0);
+        Assert.Equal(-1, bullet.localScale.x);
+        Assert.Equal(-12, bullet.GetComponent<Rigidbody2D>().velocity.x);
+        Run("wait 1.9");
+        Assert.True(bullet.gameObject.activeSelf);
+        Run("wait 0.1");
+        Assert.False(bullet.gameObject.activeSelf);
     }
 
     [Fact]

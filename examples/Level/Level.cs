@@ -292,6 +292,8 @@ public static class Level
                 p.Key + " " + Enumerable.Range(0, p.Value.transform.childCount).Count(i => p.Value.transform.GetChild(i).gameObject.activeSelf))));
             float angle = Object.FindObjectOfType<TrapLuaxoay>().transform.rotation.eulerAngles.z;
             Console.WriteLine($"trap angle {(angle > 180 ? angle - 360 : angle):F1}, shadow {Object.FindObjectOfType<ShadowMain>().GetComponent<SkeletonAnimation>().skeleton.color}");
+            var arrow = GameObject.Find("Arrow");
+            if (arrow != null) Console.WriteLine($"archer's arrow at {arrow.transform.position}, x scale {arrow.transform.localScale.x}");
         }
         var tip = shop.PanelTip;
         Console.WriteLine($"shop {(shop.gameObject.activeSelf ? "open" : "closed")}, tab {(shop.GuiItem.activeSelf ? "items" : "in-app")}, " +
