@@ -23,8 +23,7 @@ namespace UnityEngine
 
         public static void Destroy(Object obj) => Host.toDestroy.Add(obj);
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => Host.Instantiate(original, position, rotation);
-        public static T FindObjectOfType<T>() where T : Object =>
-            Host.objects.Where(o => o.activeInHierarchy).SelectMany(o => o.components.OfType<T>()).FirstOrDefault();
+        public static T FindObjectOfType<T>() where T : Object => Host.Components<T>().FirstOrDefault();
     }
 
     public class GameObject : Object
