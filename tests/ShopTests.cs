@@ -155,12 +155,17 @@ public class HomeShopTests : LevelTest
 {
     public HomeShopTests() : base(home: true) { }
 
-    [Fact]
-    public void Home_shop_close_button_and_Escape_go_back_Home()
+    [Theory]
+    [InlineData("button BtCloseShop")]
+    [InlineData("press Escape")]
+    public void Home_shop_close_button_and_Escape_go_back_Home_and_save_the_coins(string close)
     {
-        Run("button BtCloseShop");
+        Host.NewScene();
+        GameData.SaveCoin(300);
+        Level.Build(true);
+        Run("wait 0.02", "button Item3", close);
         Assert.Equal(1, Count("[scene] Home"));
-        Run("press Escape");
-        Assert.Equal(2, Count("[scene] Home"));
+        Assert.Null(Find<ShopManager>());
+        Assert.Equal(200, GameData.GetCoin());
     }
 }

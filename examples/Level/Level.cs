@@ -19,6 +19,7 @@ public static class Level
     public static void Main(string[] args)
     {
         Build(args.Contains("home"));
+        Host.Step();
         string file = args.FirstOrDefault(a => a != "home");
         TextReader input = file == null ? Console.In : new StreamReader(file);
         for (string line; (line = input.ReadLine()) != null;)
@@ -247,10 +248,10 @@ public static class Level
         switch (words[0])
         {
             case "hold":
-                var key = Enum.Parse<KeyCode>(a[0], true);
-                Host.Hold(key);
+                var keys = a[0].Split('+').Select(k => Enum.Parse<KeyCode>(k, true)).ToArray();
+                foreach (var key in keys) Host.Hold(key);
                 Wait(F(a[1]));
-                Host.Release(key);
+                foreach (var key in keys) Host.Release(key);
                 Host.Step();
                 break;
             case "press": Run("hold " + a[0] + " 0.02"); break;
@@ -273,6 +274,8 @@ public static class Level
 
     static void Wait(float seconds) => Host.Step((int)Math.Round(seconds / Time.deltaTime));
 
+    static float Angle(Transform t) => t.rotation.eulerAngles.z > 180 ? t.rotation.eulerAngles.z - 360 : t.rotation.eulerAngles.z;
+
     static void PrintState()
     {
         Console.WriteLine($"time {Time.time:F2}");
@@ -280,23 +283,33 @@ public static class Level
         if (player != null)
         {
             var c = player.controller.collisions;
+            var attack = player.GetComponent<PlayerAttackController>();
+            var skeleton = player.GetComponent<SkeletonAnimation>();
             Console.WriteLine($"game {GamePlayManager.instance.state}; player at {player.transform.position} facing {(player.isFacingRight ? "right" : "left")}, " +
-                $"anim {player.GetComponent<SkeletonAnimation>().AnimationName}, health {player.Health}/{player.maxHealth}, " +
-                $"bullets {player.GetComponent<PlayerAttackController>().BulletNumber}, god mode {player.IsGodMode}, " +
+                $"anim {skeleton.AnimationName}, colour {skeleton.skeleton.color}, health {player.Health}/{player.maxHealth}, " +
+                $"bullets {attack.BulletNumber}, god mode {player.IsGodMode}, shield shown {attack.ShieldEff.activeSelf}, health effect shown {attack.healthEff.activeSelf}, " +
                 $"collisions below {c.below} above {c.above} left {c.left} right {c.right}");
             Console.WriteLine($"health bar {Object.FindObjectOfType<HealthBar>().forceGroundSprite.localScale.x:F2}");
             var boss = Object.FindObjectOfType<Boss3>();
-            Console.WriteLine(boss == null ? "boss gone" : $"boss hp {boss.HP}, anim {boss.anim.AnimationName}, health bar " +
-                (boss.HealthBar.gameObject.activeSelf ? boss.HealthBar.localScale.x.ToString("F2") : "hidden"));
-            Console.WriteLine("pooled " + string.Join(", ", PoolManager.Pools.Select(p =>
-                p.Key + " " + Enumerable.Range(0, p.Value.transform.childCount).Count(i => p.Value.transform.GetChild(i).gameObject.activeSelf))));
-            float angle = Object.FindObjectOfType<TrapLuaxoay>().transform.rotation.eulerAngles.z;
-            Console.WriteLine($"trap angle {(angle > 180 ? angle - 360 : angle):F1}, shadow {Object.FindObjectOfType<ShadowMain>().GetComponent<SkeletonAnimation>().skeleton.color}");
-            var arrow = GameObject.Find("Arrow");
-            if (arrow != null) Console.WriteLine($"archer's arrow at {arrow.transform.position}, x scale {arrow.transform.localScale.x}");
+            Console.WriteLine((boss == null ? "boss gone" : $"boss hp {boss.HP}, anim {boss.anim.AnimationName}, facing {(boss.anim.skeleton.flipX ? "right" : "left")}, " +
+                $"colour {boss.anim.skeleton.color}, health bar " + (boss.HealthBar.gameObject.activeSelf ? boss.HealthBar.localScale.x.ToString("F2") : "hidden")) +
+                $"; move platform {(GameObject.Find("MovePlatform") != null ? "shown" : "hidden")}");
+            foreach (var pool in PoolManager.Pools)
+                Console.WriteLine($"pool {pool.Key}: " + string.Join(", ", Enumerable.Range(0, pool.Value.transform.childCount).Select(pool.Value.transform.GetChild)
+                    .Where(t => t.gameObject.activeSelf).Select(t => $"{t.name} at {t.position} z {Angle(t):F0}")));
+            Console.WriteLine($"trap angle {Angle(Object.FindObjectOfType<TrapLuaxoay>().transform):F1}, shadow {Object.FindObjectOfType<ShadowMain>().GetComponent<SkeletonAnimation>().skeleton.color}, " +
+                $"shop tip {(Object.FindObjectOfType<ShopIconInMap>().Tip.activeSelf ? "shown" : "hidden")}");
+            foreach (var arrow in Host.Scene.Where(o => o.name == "Arrow" && o.activeInHierarchy))
+                Console.WriteLine($"archer's arrow at {arrow.transform.position}, x scale {arrow.transform.localScale.x}");
+        }
+        if (shop == null)
+        {
+            Console.WriteLine($"shop gone; coins saved {GameData.GetCoin()}");
+            return;
         }
         var tip = shop.PanelTip;
-        Console.WriteLine($"shop {(shop.gameObject.activeSelf ? "open" : "closed")}, tab {(shop.GuiItem.activeSelf ? "items" : "in-app")}, " +
+        Console.WriteLine($"shop {(shop.gameObject.activeSelf ? "open" : "closed")}, tab {(shop.GuiItem.activeSelf ? "items" : "in-app")} " +
+            $"(sprites {shop.BtGuiItem.GetComponent<Image>().sprite.name}, {shop.BtGuiInapp.GetComponent<Image>().sprite.name}), " +
             $"coin {shop.TxtTotalCoin.text}, hp {shop.TxtHp.text}, bullets {shop.TxtBulletNumber.text}, " +
             $"tip \"{tip.transform.GetChild(0).GetComponent<Text>().text}\" at y {tip.GetComponent<RectTransform>().anchoredPosition.y:F0}; coins saved {GameData.GetCoin()}");
     }

@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine, not the engine: textures, sprites, fonts, materials, sound, resources,
 // saved preferences, URLs, scene loading and downloads. Nothing is rendered or heard: sounds, URLs and
-// scenes are printed.
+// scenes are printed; a loaded scene ends the current one, and no other scene is shipped.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -131,6 +131,10 @@ namespace UnityEngine.SceneManagement
 {
     public static class SceneManager
     {
-        public static void LoadScene(string sceneName) => Debug.Log("[scene] " + sceneName);
+        public static void LoadScene(string sceneName)
+        {
+            Debug.Log("[scene] " + sceneName);
+            Host.EndScene();
+        }
     }
 }
