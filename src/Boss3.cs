@@ -45,6 +45,8 @@ public class Boss3 : MonoBehaviour, ICanTakeDamage
     int CountThrow = 0;
     float TimeWaitSkill = 0;
     bool isSkill = false;
+    Coroutine attack;
+    System.Action<object, object> onPlayerDie, onPlayerRelife;
 
     void Start()
     {
@@ -55,8 +57,8 @@ public class Boss3 : MonoBehaviour, ICanTakeDamage
 
         HpTmp = HP;
 
-        this.RegisterListener(EventID.OnLevelLose, (sender, param) => OnPlayerDie());
-		this.RegisterListener(EventID.OnPlayerRelife, (sender, param) => OnPlayerRelife());
+        this.RegisterListener(EventID.OnLevelLose, onPlayerDie = (sender, param) => OnPlayerDie());
+		this.RegisterListener(EventID.OnPlayerRelife, onPlayerRelife = (sender, param) => OnPlayerRelife());
     }
 
     void Update()
@@ -75,11 +77,13 @@ public class Boss3 : MonoBehaviour, ICanTakeDamage
         if (Player.position.x > MinAttack.transform.position.x && !isAttack)
         {
             isAttack = true;
-            StartCoroutine(Attack(2.0f));
+            if (attack != null) StopCoroutine(attack);
+            attack = StartCoroutine(Attack(2.0f));
         }
         else if (Player.position.x < MinAttack.transform.position.x && isAttack)
         {
             isAttack = false;
+            if (attack != null) StopCoroutine(attack);
         }
 
         if (HP <= 0 && !isDie)
@@ -91,8 +95,8 @@ public class Boss3 : MonoBehaviour, ICanTakeDamage
 
 	void OnDestroy()
 	{
-		this.RemoveListener(EventID.OnLevelLose, (sender, param) => OnPlayerDie());
-		this.RemoveListener(EventID.OnPlayerRelife, (sender, param) => OnPlayerRelife());
+		this.RemoveListener(EventID.OnLevelLose, onPlayerDie);
+		this.RemoveListener(EventID.OnPlayerRelife, onPlayerRelife);
 	}
 
 	void OnPlayerDie()
@@ -136,9 +140,9 @@ public class Boss3 : MonoBehaviour, ICanTakeDamage
                     LogCustom.Info("Boss 2 Use Skill");
 
                     // Stops the running attack loop; Attack2 restarts it after the skill.
-                    StopAllCoroutines();
+                    StopCoroutine(attack);
                     anim.state.SetAnimation(0, Idle, true);
-                    StartCoroutine(Attack2());
+                    attack = StartCoroutine(Attack2());
 
                     TimeWaitSkill = 3.0f;
                     CountThrow = 0;
@@ -179,7 +183,7 @@ public class Boss3 : MonoBehaviour, ICanTakeDamage
         yield return new WaitForSeconds(anim.state.GetCurrent(0).animation.duration + 0.5f);
 
         anim.state.SetAnimation(0, Idle, loop: true);
-        StartCoroutine(Attack(0.5f));
+        attack = StartCoroutine(Attack(0.5f));
     }
 
     IEnumerator Attack2()
@@ -198,7 +202,7 @@ public class Boss3 : MonoBehaviour, ICanTakeDamage
         yield return new WaitForSeconds(anim.state.GetCurrent(0).animation.duration + 0.5f);
 
         anim.state.SetAnimation(0, Idle, loop: true);
-        StartCoroutine(Attack(2.0f));
+        attack = StartCoroutine(Attack(2.0f));
     }
 
     void Hit(int damage)

@@ -185,7 +185,7 @@ public class Player : MonoBehaviour
                     velocityXSmoothing = 0;
                     velocity.x = 0;
 
-                    if (input.x != wallDirX && input.x != 0)
+                    if (input.x * wallDirX < 0)
                     {
                         timeToWallUnstick -= Time.deltaTime;
                     }
@@ -293,7 +293,7 @@ public class Player : MonoBehaviour
         // wall), hop off (no input) or leap (away).
         if (wallSliding)
         {
-            if (wallDirX == input.x)
+            if (input.x * wallDirX > 0)
             {
                 velocity.x = -wallDirX * wallJumpClimb.x;
                 velocity.y = wallJumpClimb.y;
@@ -308,7 +308,6 @@ public class Player : MonoBehaviour
             {
                 velocity.x = -wallDirX * wallLeap.x;
                 velocity.y = wallLeap.y;
-                Flip();
             }
         }
         else if (numberOfJumpLeft > 0)
@@ -543,7 +542,7 @@ public class Player : MonoBehaviour
     {
         if (!isPlaying || IsDie)
             return;
-        if (other.tag.Equals("Trap"))
+        if (other.tag.Equals("Trap") || other.tag.Equals("Traplua"))
         {
             DeHurtTrap();
         }

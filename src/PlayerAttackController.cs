@@ -172,7 +172,6 @@ public class PlayerAttackController : MonoBehaviour, ICanTakeDamage
     IEnumerator DelayFire(float time)
     {
         player.Fire();
-        SoundManager.instance.PlaySoundMainFire(audiosource);
         BulletNumber--;
         this.PostEvent(EventID.OnPlayerBulletChanged, BulletNumber);
         yield return new WaitForSeconds(time);

@@ -215,9 +215,9 @@ public class ShopManager : MonoBehaviour
 
     void OnBtBuyItem3ClickEvent()
     {
-        SoundManager.instance.PlaySoundButtonBuy();
         if (Coin >= PriceItems[2])
         {
+            SoundManager.instance.PlaySoundButtonBuy();
             Coin -= PriceItems[2];
             TxtTotalCoin.text = Coin.ToString();
             this.PostEvent(EventID.OnUpdateCoin, Coin);
@@ -225,6 +225,7 @@ public class ShopManager : MonoBehaviour
         }
         else
         {
+            SoundManager.instance.PlaySoundButtonClick();
             PanelTip.GetComponent<RectTransform>().DOAnchorPosY(35, 0.5f).SetEase(Ease.OutBounce).OnComplete(() =>
             {
                 PanelTip.GetComponent<RectTransform>().DOAnchorPosY(-70, 0.5f).SetDelay(1).SetEase(Ease.OutBounce);
@@ -235,9 +236,9 @@ public class ShopManager : MonoBehaviour
 
     void OnBtBuyItem4ClickEvent()
     {
-        SoundManager.instance.PlaySoundButtonBuy();
         if (Coin >= PriceItems[3])
         {
+            SoundManager.instance.PlaySoundButtonBuy();
             Coin -= PriceItems[3];
             TxtTotalCoin.text = Coin.ToString();
             this.PostEvent(EventID.OnUpdateCoin, Coin);
@@ -245,6 +246,7 @@ public class ShopManager : MonoBehaviour
         }
         else
         {
+            SoundManager.instance.PlaySoundButtonClick();
             PanelTip.GetComponent<RectTransform>().DOAnchorPosY(35, 0.5f).SetEase(Ease.OutBounce).OnComplete(() =>
             {
                 PanelTip.GetComponent<RectTransform>().DOAnchorPosY(-70, 0.5f).SetDelay(1).SetEase(Ease.OutBounce);

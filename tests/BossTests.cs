@@ -73,6 +73,22 @@ public class BossTests : LevelTest
         Assert.Equal(10, InPool("Item", "Coin").Count);
         Assert.True(GameObject.Find("MovePlatform") != null);
         Assert.True(Find<Boss3>() == null);
+        player.GetComponent<PlayerAttackController>().TakeDamage(100, Vector2.zero);
+        Run("relife", "wait 0.1");
+        Assert.Equal(0, Count("[analytics] LevelFailBOSS"));
+    }
+
+    [Fact]
+    public void Stepping_back_behind_MinAttack_stops_the_attack_and_crossing_again_starts_one()
+    {
+        Place(62);
+        Run("wait 1.5");
+        Place(55);
+        Run("wait 3");
+        Assert.Equal(0, Count("Boss2 Throw"));
+        Place(62);
+        Run("wait 7.9");
+        Assert.Equal(3, Count("Boss2 Throw"));
     }
 
     [Fact]

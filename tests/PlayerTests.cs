@@ -67,10 +67,12 @@ public class PlayerTests : LevelTest
 
     [Theory]
     [InlineData(KeyCode.A, 7.5f, 16)]
+    [InlineData(KeyCode.A, 7.5f, 16, Player.BonusType.FastSpeed)]
     [InlineData(null, 8.5f, 7)]
     [InlineData(KeyCode.D, 18, 17)]
-    public void Wall_slide_holds_the_fall_and_a_jump_climbs_hops_off_or_leaps_by_the_keys(KeyCode? key, float vx, float vy)
+    public void Wall_slide_holds_the_fall_and_a_jump_climbs_hops_off_or_leaps_by_the_keys(KeyCode? key, float vx, float vy, Player.BonusType bonus = Player.BonusType.None)
     {
+        player.bonus = bonus;
         Host.Hold(KeyCode.A);
         Place(-9, 8);
         Run("wait 0.6");
@@ -215,6 +217,17 @@ public class PlayerTests : LevelTest
         Attack.ActiveGodMode(10);
         Run("wait " + seconds);
         Assert.Equal(100 - damage, player.Health);
+    }
+
+    [Fact]
+    public void A_trap_hurts_again_after_the_lava_is_left()
+    {
+        Find<TrapLuaxoay>().angle = 0;
+        Run("wait 2.5");
+        Place(12);
+        Place(10);
+        Place(8);
+        Assert.Equal(80, player.Health);
     }
 
     [Fact]

@@ -106,6 +106,7 @@ namespace UnityEngine
 
         public Coroutine StartCoroutine(IEnumerator routine) => Host.StartCoroutine(this, routine);
         public void StopCoroutine(IEnumerator routine) => Host.StopCoroutines(c => c.routine == routine);
+        public void StopCoroutine(Coroutine routine) => Host.StopCoroutines(c => c == routine);
         public void StopAllCoroutines() => Host.StopCoroutines(c => c.owner == this);
         public void Invoke(string methodName, float time) => Host.invokes.Add(new Host.Pending { owner = this, method = methodName, at = Time.time + time });
         public void CancelInvoke(string methodName) => Host.invokes.RemoveAll(p => p.owner == this && p.method == methodName);
