@@ -32,7 +32,7 @@ public class Boss3 : MonoBehaviour, ICanTakeDamage
 
     public GameObject MovePlatform;
     Transform Player;
-    int HpTmp;
+    int MaxHP;
 
     [SpineEvent]
     public string FireEvent = "shoot";
@@ -55,7 +55,7 @@ public class Boss3 : MonoBehaviour, ICanTakeDamage
         // timing follows the animation.
         anim.state.Event += HandleEvent;
 
-        HpTmp = HP;
+        MaxHP = HP;
 
         this.RegisterListener(EventID.OnLevelLose, onPlayerDie = (sender, param) => OnPlayerDie());
 		this.RegisterListener(EventID.OnPlayerRelife, onPlayerRelife = (sender, param) => OnPlayerRelife());
@@ -214,7 +214,7 @@ public class Boss3 : MonoBehaviour, ICanTakeDamage
         HP -= damage;
         HealthBar.gameObject.SetActive(true);
         // Health bar x scale is the fraction of starting HP left: 30 of 120 gives 0.25.
-        HealthBar.transform.localScale = new Vector3((float)HP / (float)HpTmp, 0.8f, 1);
+        HealthBar.transform.localScale = new Vector3((float)HP / MaxHP, 0.8f, 1);
         CancelInvoke("CloseHealthBar");
         // Each hit pushes back hiding the bar, so it closes one second after the last hit.
         Invoke("CloseHealthBar", 1);
