@@ -128,8 +128,7 @@ public class Boss3 : MonoBehaviour, ICanTakeDamage
             Vector3 pos = BulletCreat.position;
             if (!isSkill)
             {
-                Transform coin = PoolManager.Pools["Boss3Bullet"].Spawn(BulletPrefab, pos, Quaternion.identity);
-                BulletBoss3 bullet = coin.GetComponent<BulletBoss3>();
+                BulletBoss3 bullet = PoolManager.Pools["Boss3Bullet"].Spawn(BulletPrefab, pos, Quaternion.identity).GetComponent<BulletBoss3>();
 
                 bullet.Init(new Vector2(450 * flip, 0), 0);
 
@@ -154,16 +153,13 @@ public class Boss3 : MonoBehaviour, ICanTakeDamage
                 // One random offset shifts all three shots, keeping them 150 apart: with 50 they
                 // go at 150, 300 and 450.
                 int plusX = Random.Range(0, 250);
-                Transform coin1 = PoolManager.Pools["Boss3Bullet"].Spawn(BulletPrefab, pos, Quaternion.identity);
-                BulletBoss3 bullet1 = coin1.GetComponent<BulletBoss3>();
+                BulletBoss3 bullet1 = PoolManager.Pools["Boss3Bullet"].Spawn(BulletPrefab, pos, Quaternion.identity).GetComponent<BulletBoss3>();
                 bullet1.Init(new Vector2((100 + plusX) * flip, 300), 2);
 
-                Transform coin2 = PoolManager.Pools["Boss3Bullet"].Spawn(BulletPrefab, pos, Quaternion.identity);
-                BulletBoss3 bullet2 = coin2.GetComponent<BulletBoss3>();
+                BulletBoss3 bullet2 = PoolManager.Pools["Boss3Bullet"].Spawn(BulletPrefab, pos, Quaternion.identity).GetComponent<BulletBoss3>();
                 bullet2.Init(new Vector2((250 + plusX) * flip, 300), 2);
 
-                Transform coin3 = PoolManager.Pools["Boss3Bullet"].Spawn(BulletPrefab, pos, Quaternion.identity);
-                BulletBoss3 bullet3 = coin3.GetComponent<BulletBoss3>();
+                BulletBoss3 bullet3 = PoolManager.Pools["Boss3Bullet"].Spawn(BulletPrefab, pos, Quaternion.identity).GetComponent<BulletBoss3>();
                 bullet3.Init(new Vector2((400 + plusX) * flip, 300), 2);
             }
         }

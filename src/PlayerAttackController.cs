@@ -176,8 +176,7 @@ public class PlayerAttackController : MonoBehaviour, ICanTakeDamage
         this.PostEvent(EventID.OnPlayerBulletChanged, BulletNumber);
         yield return new WaitForSeconds(time);
         int dir = player.isFacingRight ? 1 : -1;
-        Transform bl = PoolManager.Pools["Item"].Spawn(BuletPrefab.transform, FirePoint.position, transform.rotation);
-        BulletPlayer bullet = bl.GetComponent<BulletPlayer>();
+        BulletPlayer bullet = PoolManager.Pools["Item"].Spawn(BuletPrefab.transform, FirePoint.position, transform.rotation).GetComponent<BulletPlayer>();
         bullet.Init(new Vector2(BulletSpeed * dir, 0), dir);
     }
     public void TakeDamage(int damage, Vector2 force)
