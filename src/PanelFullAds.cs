@@ -7,7 +7,7 @@ using System.Collections;
 public class PanelFullAds : MonoBehaviour
 {
 
-    Texture2D image, imageGame;
+    Texture2D tClose, imageGame;
 
     string url_image = string.Empty;
     string url_download = string.Empty;
@@ -22,7 +22,7 @@ public class PanelFullAds : MonoBehaviour
         screenH = Screen.height;
         screenW = Screen.width;
         btSize = Mathf.Min(screenW, screenH) * 0.07f;
-        image = (Texture2D)Resources.Load("RenbeDor/Sprites/Topup/button_exit", typeof(Texture2D));
+        tClose = (Texture2D)Resources.Load("RenbeDor/Sprites/Topup/button_exit", typeof(Texture2D));
 	}
 	
 	// Update is called once per frame
@@ -43,7 +43,7 @@ public class PanelFullAds : MonoBehaviour
         GUI.DrawTexture(new Rect(0, 0, screenW, screenH), imageGame);
         // Close button is checked before the full-screen button so a tap on it closes without
         // opening the link.
-        if (GUI.Button(new Rect(screenW - btSize, 0, btSize, btSize), image, btStyle))
+        if (GUI.Button(new Rect(screenW - btSize, 0, btSize, btSize), tClose, btStyle))
         {
             DestroySelf();
         }
@@ -58,10 +58,10 @@ public class PanelFullAds : MonoBehaviour
     {
         this.url_image = url_image;
         this.url_download = url_download;
-        StartCoroutine(DownloadAvatar(url_image));
+        StartCoroutine(DownloadImage(url_image));
     }
 
-    IEnumerator DownloadAvatar(string url)
+    IEnumerator DownloadImage(string url)
     {
         // Only one image is downloaded per panel; later calls keep the first.
         if (imageGame != null) yield break;
