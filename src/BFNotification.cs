@@ -16,9 +16,9 @@ public class BFNotification : MonoBehaviour
     void Start()
     {
         time = 0;
-        float mintTmp = Mathf.Min(Screen.width, Screen.height);
+        float minScreenSide = Mathf.Min(Screen.width, Screen.height);
         tNotification = (Texture2D)Resources.Load("RenbeDor/Sprites/InputName/box_name", typeof(Texture2D));
-        notiW = mintTmp * 2 / 3;
+        notiW = minScreenSide * 2 / 3;
         notiH = notiW * tNotification.height / tNotification.width;
         font = (Font)Resources.Load("RenbeDor/Fonts/TAHOMABD", typeof(Font));
     }

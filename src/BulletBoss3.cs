@@ -77,11 +77,11 @@ public class BulletBoss3 : MonoBehaviour
 
 	void SpawnSmoke(int index)
 	{
-		var Smoke2 = PoolManager.Pools ["Boss3Bullet"].Spawn (SmokeEff, PoolManager.Pools["Boss3Bullet"].transform);
+		var smoke = PoolManager.Pools ["Boss3Bullet"].Spawn (SmokeEff, PoolManager.Pools["Boss3Bullet"].transform);
 		// Child 0 or 1 is the smoke anchor; wall smoke is also turned -90°.
-		Smoke2.transform.position = transform.GetChild(index).position;
+		smoke.transform.position = transform.GetChild(index).position;
 		if(index == 1)
-		Smoke2.transform.rotation = Quaternion.Euler (0f, 0f, -90f);
+		smoke.transform.rotation = Quaternion.Euler (0f, 0f, -90f);
 
 	}
 }
