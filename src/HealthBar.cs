@@ -15,8 +15,6 @@ public class HealthBar : MonoBehaviour
     void Update()
     {
         // The bar's width is the fraction of health left. For example, 30/60 gives 0.5.
-        float pS = (float)player.Health / (float)player.maxHealth;
-
-        forceGroundSprite.localScale = new Vector3(pS, 1, 1);
+        forceGroundSprite.localScale = new Vector3((float)player.Health / player.maxHealth, 1, 1);
     }
 }

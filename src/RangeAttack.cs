@@ -35,7 +35,7 @@ public class RangeAttack : MonoBehaviour
         yield return new WaitForSeconds(time);
         // Facing comes from the sign of localScale.x at spawn time, after fireDelay.
         int dir = transform.localScale.x > 0 ? 1 : -1;
-        GameObject bullet = Instantiate(BuletPrefab, FirePoint.position, BuletPrefab.transform.rotation) as GameObject;
+        GameObject bullet = Instantiate(BuletPrefab, FirePoint.position, BuletPrefab.transform.rotation);
         // Facing is the bullet's x scale.
         bullet.transform.localScale = new Vector3(dir, 1, 1);
         bullet.GetComponent<Rigidbody2D>().velocity = new Vector2(BulletSpeed * dir, 0);
